@@ -90,8 +90,6 @@ public static class Program
         int weapon = scene.shooting.weapon;
         WeaponBasic[] projectiles = UnityEngine.Object.FindObjectsOfType<WeaponBasic>().Where(p => p.parentTank != null).ToArray();
         string shot = projectiles.Length == 0 ? "" : " last damage " + projectiles[^1].damage + " speed " + projectiles[^1].speed.ToString("0.##");
-        string entries = string.Join(", ", scene.Entries().Select(e => e.transform.Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text
-            + " " + e.transform.Find("Count").GetComponent<TMPro.TextMeshProUGUI>().text));
         WheelInfos axle = scene.FirstAxle;
         string wheels = Engine.IsDestroyed(axle.leftWheel.gameObject) ? "wheels destroyed" :
             "motor " + axle.leftWheel.motorTorque + "/" + axle.rightWheel.motorTorque + " brake " + axle.leftWheel.brakeTorque + "/" + axle.rightWheel.brakeTorque
@@ -101,7 +99,7 @@ public static class Program
             + " | power " + tank.power.ToString("0.0") + " reload " + Math.Max(tank.reloadTime, 0).ToString("0.0")
             + " | projectiles " + projectiles.Length + shot
             + " | flash " + (scene.muzzleFlash.GetComponent<MeshRenderer>().enabled ? "on" : "off")
-            + " | inventory " + (scene.inventory.open ? "open [" + entries + "] y " + scene.itemList.transform.localPosition.y.ToString("0.#") : "closed")
+            + " | inventory " + (scene.inventory.open ? "open [" + string.Join(", ", scene.Shown()) + "] y " + scene.itemList.transform.localPosition.y.ToString("0.#") : "closed")
             + " | cursor " + Cursor.lockState
             + " | health " + tank.healthCurrent.ToString("0.#") + (tank.isDead ? " dead" : "")
             + " | " + wheels;

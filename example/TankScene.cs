@@ -120,6 +120,13 @@ public class TankScene
         return entries;
     }
 
+    /// <summary>Each entry as shown: its name and count texts.</summary>
+    public string[] Shown()
+    {
+        return Entries().ConvertAll(entry => entry.transform.Find("Name").GetComponent<TextMeshProUGUI>().text + " "
+            + entry.transform.Find("Count").GetComponent<TextMeshProUGUI>().text).ToArray();
+    }
+
     static GameObject Weapon(Transform prefabs, string name, string shown, int volleys, int projectiles, int damage, float spread, float recoil, float speed, float delay)
     {
         GameObject weapon = Child(prefabs, name);
