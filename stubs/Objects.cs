@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (Component component in original.components)
             {
                 Component made = (Component)Activator.CreateInstance(component.GetType(), true);
-                copy.Attach(made, false);
+                copy.Attach(made);
                 copies[component] = made;
             }
             foreach (Transform child in original.transform)
@@ -114,22 +114,18 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             T component = (T)Activator.CreateInstance(typeof(T), true);
-            Attach(component, true);
+            Attach(component);
+            AwakeTree();
             return component;
         }
 
-        internal void Attach(Component component, bool awake)
+        internal void Attach(Component component)
         {
             component.gameObject = this;
             components.Add(component);
             if (component is MonoBehaviour behaviour)
             {
                 Engine.behaviours.Add(behaviour);
-                if (awake && activeInHierarchy)
-                {
-                    behaviour.awoken = true;
-                    Engine.Send(behaviour, "Awake");
-                }
             }
         }
 
