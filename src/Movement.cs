@@ -127,6 +127,9 @@ public class Movement : MonoBehaviour
                 {
                     WheelInfos.leftWheel.motorTorque = 0;
                     WheelInfos.rightWheel.motorTorque = 0;
+                    //Kept at 0 through the speed check below
+                    left = 0;
+                    right = 0;
                     // The handbrake is written after the idle brake and overrides it.
                     WheelInfos.leftWheel.brakeTorque = brakeStrength;
                     WheelInfos.rightWheel.brakeTorque = brakeStrength;
@@ -288,7 +291,7 @@ public class Movement : MonoBehaviour
             }
         }
 
-        else if(tank.tracks != Initialization.TrackParts.wheels)
+        else if(!tank.isDead && tank.tracks != Initialization.TrackParts.wheels)
         {
             foreach (WheelInfos WheelInfos in trackInfos)
             {
@@ -311,7 +314,7 @@ public class Movement : MonoBehaviour
                 WheelInfos.rightCollider.rotation = rotRight;
             }
         }
-        else if (tank.tracks == Initialization.TrackParts.wheels)
+        else if (!tank.isDead && tank.tracks == Initialization.TrackParts.wheels)
         {
             foreach (WheelInfos WheelInfos in wheelInfos)
             {
@@ -336,8 +339,8 @@ public class Movement : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the wheel set matching the current tracks choice is destroyed; FixedUpdate still
-    /// touches these entries afterwards.
+    /// Only the wheel set matching the current tracks choice is destroyed; FixedUpdate leaves
+    /// both sets alone once the tank is dead.
     /// </summary>
     public void DestoryWheels()
     {

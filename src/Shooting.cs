@@ -27,7 +27,7 @@ public class Shooting : MonoBehaviour
 
     /// <summary>
     /// Picks a weapon with ammo left, either at random or the lowest index. If every count is 0,
-    /// both loops spin forever and freeze the frame.
+    /// the weapon stays as it is.
     /// </summary>
     public void NewWeapon()
     {
@@ -45,7 +45,7 @@ public class Shooting : MonoBehaviour
                     weapon = x;
                     noWeapon = false;
                 }
-            } while (noWeapon);
+            } while (noWeapon && System.Array.Exists(gameObject.GetComponent<Inventory>().WeaponCount, count => count != 0));
         }
         //if the user pregfrence should be in order
         else
@@ -62,7 +62,7 @@ public class Shooting : MonoBehaviour
                         break;
                     }
                 }
-            } while (noWeapon);
+            } while (noWeapon && System.Array.Exists(gameObject.GetComponent<Inventory>().WeaponCount, count => count != 0));
         }
     }
 
@@ -82,7 +82,7 @@ public class Shooting : MonoBehaviour
         projectile = GameControl.WeaponList[weapon];
 
         //If player is charging up a shot and canshoot/not reloading and not paused or dead
-        if (Input.GetMouseButton(0) && canShoot && !reloading && tank.isPlayer && power < 1 && !tank.paused && !tank.inventoryOpen)
+        if (Input.GetMouseButton(0) && canShoot && !reloading && tank.isPlayer && power < 1 && !tank.paused && !tank.inventoryOpen && gameObject.GetComponent<Inventory>().WeaponCount[weapon] != 0)
         {
             // Charges from 0 to 1 in about a second of held button.
             power += Time.deltaTime;
@@ -128,7 +128,7 @@ public class Shooting : MonoBehaviour
             }
             // The coroutine runs its first volley right away, before the ammo decrement below, and
             // reads the projectile chosen this frame.
-            StartCoroutine(ShootProjectiles());
+            StartCoroutine(ShootProjectiles(projectile));
             
             //Reduce ammount of weapons the player currently has
             if(gameObject.GetComponent<Inventory>().WeaponCount[weapon] > -1)
@@ -186,7 +186,7 @@ public class Shooting : MonoBehaviour
         reloading = false;
     }
 
-    IEnumerator ShootProjectiles()
+    IEnumerator ShootProjectiles(GameObject projectile)
     {
         //Starting reload, fixing current shooting state
         tank.reloadTime = tank.reloadSpeed;
@@ -250,7 +250,7 @@ public class Shooting : MonoBehaviour
                     //Damage and speed of a projectile is the current weapon's stat multiplied by the tank's current stat
                     projectilePhysical.GetComponent<WeaponBasic>().damage = (Mathf.RoundToInt(this.GetComponent<CustomWeaponCreation>().damage * tank.damageMod));
                     //To more accuratly emulate the tank's velocity and damage, speed is multiplied by "power" (how long the weapon charged for)
-                    projectilePhysical.GetComponent<Rigidbody>().AddRelativeForce(projectilePhysical.transform.forward * this.GetComponent<CustomWeaponCreation>().speed * tank.power, ForceMode.VelocityChange);
+                    projectilePhysical.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * this.GetComponent<CustomWeaponCreation>().speed * tank.power, ForceMode.VelocityChange);
                     //Power is also applied to the weapon script also to be added to the projectiles damage calculation (positive for bounce or up close, negative for long range or explosion)
                     projectilePhysical.GetComponent<WeaponBasic>().speed = (this.GetComponent<CustomWeaponCreation>().speed * power);
 
@@ -260,7 +260,7 @@ public class Shooting : MonoBehaviour
                     //Same logic as above
                     projectilePhysical.GetComponent<WeaponBasic>().damage = Mathf.RoundToInt(projectilePhysical.GetComponent<WeaponBasic>().damage * tank.damageMod);
                     //To more accuratly emulate the tank's velocity and damage, speed is multiplied by "power" (how long the weapon charged for)
-                    projectilePhysical.GetComponent<Rigidbody>().AddRelativeForce(projectilePhysical.transform.forward * projectile.GetComponent<WeaponBasic>().speed * tank.power, ForceMode.VelocityChange);
+                    projectilePhysical.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * projectile.GetComponent<WeaponBasic>().speed * tank.power, ForceMode.VelocityChange);
                     //Power is also applied to the weapon script also to be added to the projectiles damage calculation (positive for bounce or up close, negative for long range or explosion)
                     projectilePhysical.GetComponent<WeaponBasic>().speed *= power;
 
@@ -268,12 +268,12 @@ public class Shooting : MonoBehaviour
             }
 
             //Delay the charge if it is a multi shot volley
-            if(i < volleyCount && projectile.name == "Custom Weapon")
+            if(i < volleyCount - 1 && projectile.name == "Custom Weapon")
             {
                 //Using the custom weapon delay as an example, but uses the regular weapons script and weapon delays
                 yield return new WaitForSeconds(this.GetComponent<CustomWeaponCreation>().volleyDelay);
             }
-            else if (i < volleyCount)
+            else if (i < volleyCount - 1)
             {
                 // Uses the last projectile spawned; staggerCount 0 leaves it null or stale from an
                 // earlier volley.

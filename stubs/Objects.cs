@@ -171,9 +171,17 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
+        // As the engine does, a destroyed object's parts report a missing reference.
         public Transform transform
         {
-            get { return gameObject.transform; }
+            get
+            {
+                if (gameObject.destroyed)
+                {
+                    throw new InvalidOperationException("The " + GetType().Name + " on " + gameObject.name + " has been destroyed but is still being accessed.");
+                }
+                return gameObject.transform;
+            }
         }
 
         public T GetComponent<T>()
@@ -207,6 +215,16 @@ namespace UnityEngine
             {
                 float x = Radians(rotation.x), y = Radians(rotation.y);
                 return new Vector3(MathF.Cos(x) * MathF.Sin(y), -MathF.Sin(x), MathF.Cos(x) * MathF.Cos(y));
+            }
+        }
+
+        internal Vector3 right
+        {
+            get
+            {
+                float x = Radians(rotation.x), y = Radians(rotation.y), z = Radians(rotation.z);
+                return new Vector3(MathF.Cos(z) * MathF.Cos(y) + MathF.Sin(z) * MathF.Sin(x) * MathF.Sin(y), MathF.Sin(z) * MathF.Cos(x),
+                    -MathF.Cos(z) * MathF.Sin(y) + MathF.Sin(z) * MathF.Sin(x) * MathF.Cos(y));
             }
         }
 
@@ -283,10 +301,10 @@ namespace UnityEngine
             velocity = velocity + force;
         }
 
-        // No physics: the force is added as given, not turned into the body's frame.
+        /// <summary>The force is given along the body's own axes.</summary>
         public void AddRelativeForce(Vector3 force, ForceMode mode)
         {
-            velocity = velocity + force;
+            velocity = velocity + transform.right * force.x + transform.up * force.y + transform.forward * force.z;
         }
     }
 

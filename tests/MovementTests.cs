@@ -79,6 +79,8 @@ public class MovementTests : Play
         Assert.True(scene.state.isDead);
         Assert.True(Engine.IsDestroyed(scene.FirstAxle.leftWheel.gameObject));
         Assert.False(Engine.IsDestroyed(scene.movement.wheelInfos[0].leftWheel.gameObject));
+        //The next steps leave the destroyed wheels alone
+        Engine.Frame("w");
     }
 
     [Fact]

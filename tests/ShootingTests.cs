@@ -20,6 +20,15 @@ public class ShootingTests : Play
         Assert.Equal(-1, scene.inventory.WeaponCount[0]);
         Frames(3);
         Assert.False(scene.muzzleFlash.GetComponent<MeshRenderer>().enabled);
+
+        //A barrel turned to the right fires to the right
+        Frames(30);
+        scene.tank.GetComponent<Rigidbody>().velocity = new Vector3();
+        scene.state.barrelObject.transform.rotation = scene.state.muzzle.transform.rotation = new Quaternion(0, 90, 0);
+        Fire();
+        Vector3 turned = Projectiles()[1].GetComponent<Rigidbody>().velocity;
+        Assert.Equal(38, turned.x, 1);
+        Assert.Equal(0, turned.z, 1);
     }
 
     [Fact]
@@ -40,10 +49,27 @@ public class ShootingTests : Play
     {
         Build(mode: GameControl.GameMode.Versus);
         Assert.All(scene.inventory.WeaponCount, count => Assert.Equal(0, count));
+        //With no ammo there is nothing to charge or fire
+        Fire();
+        Assert.Empty(Projectiles());
+        Assert.Equal(0, scene.inventory.WeaponCount[0]);
         scene.inventory.WeaponCount = new[] { 1, 0, 2, 5 };
         Fire();
         Assert.Equal(new[] { 0, 0, 2, 5 }, scene.inventory.WeaponCount);
         Assert.Equal(2, scene.shooting.weapon);
+
+        //A burst's last round switches the weapon, yet its later volleys stay the burst's own
+        Frames(40);
+        scene.inventory.WeaponCount = new[] { 1, 0, 1, 0 };
+        Fire();
+        Frames(12);
+        Assert.Equal(0, scene.shooting.weapon);
+        Assert.Equal(new[] { 30, 15, 15, 15 }, Projectiles().Select(shot => shot.damage));
+        //The last round of all leaves the weapon as it is
+        Frames(40);
+        Fire();
+        Assert.Equal(0, scene.shooting.weapon);
+        Assert.Equal(5, Projectiles().Length);
 
         Build(mode: GameControl.GameMode.Versus);
         PlayerPrefs.SetString("AutoWeaponSelect", "Random");
