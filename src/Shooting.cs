@@ -32,6 +32,8 @@ public class Shooting : MonoBehaviour
     public void NewWeapon()
     {
         bool noWeapon = true;
+        //Counts do not change while picking, so this is read once
+        bool anyLeft = System.Array.Exists(gameObject.GetComponent<Inventory>().WeaponCount, count => count != 0);
 
         //If the user prefrence should be random drops
         if (PlayerPrefs.GetString("AutoWeaponSelect") == "Random")
@@ -45,7 +47,7 @@ public class Shooting : MonoBehaviour
                     weapon = x;
                     noWeapon = false;
                 }
-            } while (noWeapon && System.Array.Exists(gameObject.GetComponent<Inventory>().WeaponCount, count => count != 0));
+            } while (noWeapon && anyLeft);
         }
         //if the user pregfrence should be in order
         else
@@ -62,7 +64,7 @@ public class Shooting : MonoBehaviour
                         break;
                     }
                 }
-            } while (noWeapon && System.Array.Exists(gameObject.GetComponent<Inventory>().WeaponCount, count => count != 0));
+            } while (noWeapon && anyLeft);
         }
     }
 
