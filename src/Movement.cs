@@ -63,7 +63,7 @@ public class Movement : MonoBehaviour
         {
             // The track branch is skid steering: A/D spin the two sides in opposite directions
             // instead of setting a steer angle.
-            foreach (WheelInfos WheelInfos in trackInfos)
+            foreach (WheelInfos wheelInfo in trackInfos)
             {
                 float left = 0.0f;
                 float right = 0.0f;
@@ -71,7 +71,7 @@ public class Movement : MonoBehaviour
                 //Check if A or D are being pressed, as these turn the tnak with tracks
                 if (Input.GetKey("a"))
                 {
-                    if(WheelInfos.leftWheel.isGrounded && WheelInfos.rightWheel.isGrounded)
+                    if(wheelInfo.leftWheel.isGrounded && wheelInfo.rightWheel.isGrounded)
                     {
                         // A small upward push while turning on the ground, applied once per track
                         // pair each step, helps the tracks pivot instead of gripping.
@@ -82,7 +82,7 @@ public class Movement : MonoBehaviour
                 }
                 else if (Input.GetKey("d"))
                 {
-                    if (WheelInfos.leftWheel.isGrounded && WheelInfos.rightWheel.isGrounded)
+                    if (wheelInfo.leftWheel.isGrounded && wheelInfo.rightWheel.isGrounded)
                     {
                         gameObject.GetComponent<Rigidbody>().AddForce(transform.up * .025f, ForceMode.VelocityChange);
                     }
@@ -118,27 +118,27 @@ public class Movement : MonoBehaviour
                     left = 0;
                     right = 0;
                     //Manual brake strength affected by acceleration, and default brakes used on each wheel
-                    WheelInfos.leftWheel.brakeTorque = (brakeStrength/4);
-                    WheelInfos.rightWheel.brakeTorque = (brakeStrength/4);
+                    wheelInfo.leftWheel.brakeTorque = (brakeStrength/4);
+                    wheelInfo.rightWheel.brakeTorque = (brakeStrength/4);
                 }
 
                 //When handbrake is pressed return to 0
                 if (Input.GetKey("space"))
                 {
-                    WheelInfos.leftWheel.motorTorque = 0;
-                    WheelInfos.rightWheel.motorTorque = 0;
+                    wheelInfo.leftWheel.motorTorque = 0;
+                    wheelInfo.rightWheel.motorTorque = 0;
                     //Kept at 0 through the speed check below
                     left = 0;
                     right = 0;
                     // The handbrake is written after the idle brake and overrides it.
-                    WheelInfos.leftWheel.brakeTorque = brakeStrength;
-                    WheelInfos.rightWheel.brakeTorque = brakeStrength;
+                    wheelInfo.leftWheel.brakeTorque = brakeStrength;
+                    wheelInfo.rightWheel.brakeTorque = brakeStrength;
                 }
                 //Stops brake if wheels are manually spun
                 else if (Input.GetKey("w") || Input.GetKey("a") || Input.GetKey("s") || Input.GetKey("d"))
                 {
-                    WheelInfos.leftWheel.brakeTorque = 0;
-                    WheelInfos.rightWheel.brakeTorque = 0;
+                    wheelInfo.leftWheel.brakeTorque = 0;
+                    wheelInfo.rightWheel.brakeTorque = 0;
                 }
 
                 //If user input is greater than max acceleration, set it back to max acceleration
@@ -163,31 +163,31 @@ public class Movement : MonoBehaviour
                 if (tank.velocity < maxSpeed)
                 {
                     //Motor torque applied to both the visual tracks, and the colliders which pushes the tank model
-                    WheelInfos.leftWheel.motorTorque = left;
-                    WheelInfos.rightWheel.motorTorque = right;
+                    wheelInfo.leftWheel.motorTorque = left;
+                    wheelInfo.rightWheel.motorTorque = right;
                 }
                 else
                 {
                     //air drag naturally slows the tank if it exceeds its max speed
-                    WheelInfos.leftWheel.motorTorque = 0;
-                    WheelInfos.rightWheel.motorTorque = 0;
+                    wheelInfo.leftWheel.motorTorque = 0;
+                    wheelInfo.rightWheel.motorTorque = 0;
                 }
 
                 Vector3 position;
                 Quaternion rotation;
 
                 //Turning the colliders according to the visual track wheels
-                WheelInfos.leftWheel.GetWorldPose(out position, out rotation);
+                wheelInfo.leftWheel.GetWorldPose(out position, out rotation);
                 Vector3 posRight;
                 Quaternion rotRight;
-                WheelInfos.rightWheel.GetWorldPose(out posRight, out rotRight);
+                wheelInfo.rightWheel.GetWorldPose(out posRight, out rotRight);
 
                 // Visuals are copied from the physics pose every step, in every branch, so they
                 // never lag the colliders.
-                WheelInfos.leftCollider.position = position;
-                WheelInfos.leftCollider.rotation = rotation;
-                WheelInfos.rightCollider.position = posRight;
-                WheelInfos.rightCollider.rotation = rotRight;
+                wheelInfo.leftCollider.position = position;
+                wheelInfo.leftCollider.rotation = rotation;
+                wheelInfo.rightCollider.position = posRight;
+                wheelInfo.rightCollider.rotation = rotRight;
             }
         }
 
@@ -196,7 +196,7 @@ public class Movement : MonoBehaviour
         {
             //This is a basic normal wheel system, there is no accumulating speed through turning
 
-            foreach (WheelInfos WheelInfos in wheelInfos)
+            foreach (WheelInfos wheelInfo in wheelInfos)
             {
                 //If user is holding W, spin the wheels forward at the max acceleration
                 if (Input.GetKey("w"))
@@ -205,13 +205,13 @@ public class Movement : MonoBehaviour
                     // and reverse.
                     if (tank.velocity < maxSpeed)
                     {
-                        WheelInfos.leftWheel.motorTorque = acceleration;
-                        WheelInfos.rightWheel.motorTorque = acceleration;
+                        wheelInfo.leftWheel.motorTorque = acceleration;
+                        wheelInfo.rightWheel.motorTorque = acceleration;
                     }
                     else
                     {
-                        WheelInfos.leftWheel.motorTorque = 0;
-                        WheelInfos.rightWheel.motorTorque = 0;
+                        wheelInfo.leftWheel.motorTorque = 0;
+                        wheelInfo.rightWheel.motorTorque = 0;
                     }
                 }
                 //If user is holding S, spin the wheels backwards at the max acceleration
@@ -219,73 +219,73 @@ public class Movement : MonoBehaviour
                 {
                     if (tank.velocity < maxSpeed)
                     {
-                        WheelInfos.leftWheel.motorTorque = -acceleration;
-                        WheelInfos.rightWheel.motorTorque = -acceleration;
+                        wheelInfo.leftWheel.motorTorque = -acceleration;
+                        wheelInfo.rightWheel.motorTorque = -acceleration;
                     }
                     else
                     {
-                        WheelInfos.leftWheel.motorTorque = 0;
-                        WheelInfos.rightWheel.motorTorque = 0;
+                        wheelInfo.leftWheel.motorTorque = 0;
+                        wheelInfo.rightWheel.motorTorque = 0;
                     }
                 }
                 else
                 {
-                    WheelInfos.leftWheel.motorTorque = 0;
-                    WheelInfos.rightWheel.motorTorque = 0;
+                    wheelInfo.leftWheel.motorTorque = 0;
+                    wheelInfo.rightWheel.motorTorque = 0;
                     //Manual brake strength affected by acceleration, and default brakes used on each wheel
-                    WheelInfos.leftWheel.brakeTorque = (brakeStrength/2);
-                    WheelInfos.rightWheel.brakeTorque = (brakeStrength/2);
+                    wheelInfo.leftWheel.brakeTorque = (brakeStrength/2);
+                    wheelInfo.rightWheel.brakeTorque = (brakeStrength/2);
                 }
                 
                 //Check if the wheels are steering wheels - if not, will not take input
-                if (WheelInfos.steering)
+                if (wheelInfo.steering)
                 {
                     //If A or D are pressed, it will set the steerAngle to the left (max negative) or right (max positive)
                     if (Input.GetKey("a"))
                     {
-                        WheelInfos.leftWheel.steerAngle = -maxSteeringAngle;
-                        WheelInfos.rightWheel.steerAngle = -maxSteeringAngle;
+                        wheelInfo.leftWheel.steerAngle = -maxSteeringAngle;
+                        wheelInfo.rightWheel.steerAngle = -maxSteeringAngle;
                     }
                     else if (Input.GetKey("d"))
                     {
-                        WheelInfos.leftWheel.steerAngle = maxSteeringAngle;
-                        WheelInfos.rightWheel.steerAngle = maxSteeringAngle;
+                        wheelInfo.leftWheel.steerAngle = maxSteeringAngle;
+                        wheelInfo.rightWheel.steerAngle = maxSteeringAngle;
                     }
                     //If they are not pressed, reset steering angle to 0
                     else
                     {
-                        WheelInfos.leftWheel.steerAngle = 0;
-                        WheelInfos.rightWheel.steerAngle = 0;
+                        wheelInfo.leftWheel.steerAngle = 0;
+                        wheelInfo.rightWheel.steerAngle = 0;
                     }
                 }
 
                 //When handbrake is pressed return to 0
                 if (Input.GetKey("space"))
                 {
-                    WheelInfos.leftWheel.motorTorque = 0;
-                    WheelInfos.rightWheel.motorTorque = 0;
-                    WheelInfos.leftWheel.brakeTorque = brakeStrength;
-                    WheelInfos.rightWheel.brakeTorque = brakeStrength;
+                    wheelInfo.leftWheel.motorTorque = 0;
+                    wheelInfo.rightWheel.motorTorque = 0;
+                    wheelInfo.leftWheel.brakeTorque = brakeStrength;
+                    wheelInfo.rightWheel.brakeTorque = brakeStrength;
                 }
                 //Stops brake if wheels are manually spun
                 else if (Input.GetKey("w") || Input.GetKey("s"))
                 {
-                    WheelInfos.leftWheel.brakeTorque = 0;
-                    WheelInfos.rightWheel.brakeTorque = 0;
+                    wheelInfo.leftWheel.brakeTorque = 0;
+                    wheelInfo.rightWheel.brakeTorque = 0;
                 }
 
                 Vector3 pos;
                 Quaternion rot;
-                WheelInfos.leftWheel.GetWorldPose(out pos, out rot);
+                wheelInfo.leftWheel.GetWorldPose(out pos, out rot);
                 Vector3 posRi;
                 Quaternion rotRi;
-                WheelInfos.rightWheel.GetWorldPose(out posRi, out rotRi);
+                wheelInfo.rightWheel.GetWorldPose(out posRi, out rotRi);
 
                 //Visual wheels to align to physics wheels
-                WheelInfos.leftCollider.position = pos;
-                WheelInfos.leftCollider.rotation = rot;
-                WheelInfos.rightCollider.position = posRi;
-                WheelInfos.rightCollider.rotation = rotRi;
+                wheelInfo.leftCollider.position = pos;
+                wheelInfo.leftCollider.rotation = rot;
+                wheelInfo.rightCollider.position = posRi;
+                wheelInfo.rightCollider.rotation = rotRi;
 
 
             }
@@ -293,47 +293,47 @@ public class Movement : MonoBehaviour
 
         else if(!tank.isDead && tank.tracks != Initialization.TrackParts.wheels)
         {
-            foreach (WheelInfos WheelInfos in trackInfos)
+            foreach (WheelInfos wheelInfo in trackInfos)
             {
-                WheelInfos.leftWheel.motorTorque = 0;
-                WheelInfos.rightWheel.motorTorque = 0;
-                WheelInfos.leftWheel.brakeTorque = (brakeStrength/2);
-                WheelInfos.rightWheel.brakeTorque = (brakeStrength/2);
+                wheelInfo.leftWheel.motorTorque = 0;
+                wheelInfo.rightWheel.motorTorque = 0;
+                wheelInfo.leftWheel.brakeTorque = (brakeStrength/2);
+                wheelInfo.rightWheel.brakeTorque = (brakeStrength/2);
 
                 Vector3 position;
                 Quaternion rotation;
 
-                WheelInfos.leftWheel.GetWorldPose(out position, out rotation);
+                wheelInfo.leftWheel.GetWorldPose(out position, out rotation);
                 Vector3 posRight;
                 Quaternion rotRight;
-                WheelInfos.rightWheel.GetWorldPose(out posRight, out rotRight);
+                wheelInfo.rightWheel.GetWorldPose(out posRight, out rotRight);
 
-                WheelInfos.leftCollider.position = position;
-                WheelInfos.leftCollider.rotation = rotation;
-                WheelInfos.rightCollider.position = posRight;
-                WheelInfos.rightCollider.rotation = rotRight;
+                wheelInfo.leftCollider.position = position;
+                wheelInfo.leftCollider.rotation = rotation;
+                wheelInfo.rightCollider.position = posRight;
+                wheelInfo.rightCollider.rotation = rotRight;
             }
         }
         else if (!tank.isDead && tank.tracks == Initialization.TrackParts.wheels)
         {
-            foreach (WheelInfos WheelInfos in wheelInfos)
+            foreach (WheelInfos wheelInfo in wheelInfos)
             {
-                WheelInfos.leftWheel.motorTorque = 0;
-                WheelInfos.rightWheel.motorTorque = 0;
-                WheelInfos.leftWheel.brakeTorque = (brakeStrength/2);
-                WheelInfos.rightWheel.brakeTorque = (brakeStrength/2);
+                wheelInfo.leftWheel.motorTorque = 0;
+                wheelInfo.rightWheel.motorTorque = 0;
+                wheelInfo.leftWheel.brakeTorque = (brakeStrength/2);
+                wheelInfo.rightWheel.brakeTorque = (brakeStrength/2);
 
                 Vector3 pos;
                 Quaternion rot;
-                WheelInfos.leftWheel.GetWorldPose(out pos, out rot);
+                wheelInfo.leftWheel.GetWorldPose(out pos, out rot);
                 Vector3 posRi;
                 Quaternion rotRi;
-                WheelInfos.rightWheel.GetWorldPose(out posRi, out rotRi);
+                wheelInfo.rightWheel.GetWorldPose(out posRi, out rotRi);
 
-                WheelInfos.leftCollider.position = pos;
-                WheelInfos.leftCollider.rotation = rot;
-                WheelInfos.rightCollider.position = posRi;
-                WheelInfos.rightCollider.rotation = rotRi;
+                wheelInfo.leftCollider.position = pos;
+                wheelInfo.leftCollider.rotation = rot;
+                wheelInfo.rightCollider.position = posRi;
+                wheelInfo.rightCollider.rotation = rotRi;
             }
         }
     }
@@ -346,18 +346,18 @@ public class Movement : MonoBehaviour
     {
         if (tank.tracks != Initialization.TrackParts.wheels)
         {
-            foreach (WheelInfos WheelInfos in trackInfos)
+            foreach (WheelInfos wheelInfo in trackInfos)
             {
-                Destroy(WheelInfos.leftWheel.gameObject);
-                Destroy(WheelInfos.rightWheel.gameObject);
+                Destroy(wheelInfo.leftWheel.gameObject);
+                Destroy(wheelInfo.rightWheel.gameObject);
             }
         }
         else
         {
-            foreach (WheelInfos WheelInfos in wheelInfos)
+            foreach (WheelInfos wheelInfo in wheelInfos)
             {
-                Destroy(WheelInfos.leftWheel.gameObject);
-                Destroy(WheelInfos.rightWheel.gameObject);
+                Destroy(wheelInfo.leftWheel.gameObject);
+                Destroy(wheelInfo.rightWheel.gameObject);
             }
         }
     }
