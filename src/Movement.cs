@@ -277,15 +277,15 @@ public class Movement : MonoBehaviour
                 Vector3 pos;
                 Quaternion rot;
                 wheelInfo.leftWheel.GetWorldPose(out pos, out rot);
-                Vector3 posRi;
-                Quaternion rotRi;
-                wheelInfo.rightWheel.GetWorldPose(out posRi, out rotRi);
+                Vector3 posRight;
+                Quaternion rotRight;
+                wheelInfo.rightWheel.GetWorldPose(out posRight, out rotRight);
 
                 //Visual wheels to align to physics wheels
                 wheelInfo.leftCollider.position = pos;
                 wheelInfo.leftCollider.rotation = rot;
-                wheelInfo.rightCollider.position = posRi;
-                wheelInfo.rightCollider.rotation = rotRi;
+                wheelInfo.rightCollider.position = posRight;
+                wheelInfo.rightCollider.rotation = rotRight;
 
 
             }
@@ -326,14 +326,14 @@ public class Movement : MonoBehaviour
                 Vector3 pos;
                 Quaternion rot;
                 wheelInfo.leftWheel.GetWorldPose(out pos, out rot);
-                Vector3 posRi;
-                Quaternion rotRi;
-                wheelInfo.rightWheel.GetWorldPose(out posRi, out rotRi);
+                Vector3 posRight;
+                Quaternion rotRight;
+                wheelInfo.rightWheel.GetWorldPose(out posRight, out rotRight);
 
                 wheelInfo.leftCollider.position = pos;
                 wheelInfo.leftCollider.rotation = rot;
-                wheelInfo.rightCollider.position = posRi;
-                wheelInfo.rightCollider.rotation = rotRi;
+                wheelInfo.rightCollider.position = posRight;
+                wheelInfo.rightCollider.rotation = rotRight;
             }
         }
     }
